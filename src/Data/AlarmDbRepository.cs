@@ -6,7 +6,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data
     using System.Collections.Generic;
     using System.Linq;
 
-    public class AlarmDbRepository : Repository<AlarmDb>, IAlarmDbRepository
+    public class AlarmDbRepository : Repository<AlarmDb>, IAlarmDbRepository, Abstractions.Data.IAlarmDbRepository
     {
         public AlarmDbRepository(Ntcip1204AdapterDbContext context) : base(context) { }
 

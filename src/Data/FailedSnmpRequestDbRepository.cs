@@ -5,7 +5,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data
     using System.Linq;
     using System.Threading.Tasks;
 
-    public class FailedSnmpRequestDbRepository : Repository<FailedSnmpRequestDb>, IFailedSnmpRequestDbRepository
+    public class FailedSnmpRequestDbRepository : Repository<FailedSnmpRequestDb>, IFailedSnmpRequestDbRepository, Abstractions.Data.IFailedSnmpRequestDbRepository
     {
         public FailedSnmpRequestDbRepository(Ntcip1204AdapterDbContext context) : base(context) { }
 

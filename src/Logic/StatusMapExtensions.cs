@@ -6,7 +6,6 @@ using Braroro.Elvovia.TC.Libs.Abstractions.Lextm.SharpSnmpLib.SnmpClient;
 using Braroro.Elvovia.TC.Libs.Abstractions.Logging;
 using Braroro.Elvovia.TC.Libs.DataModels;
 using Braroro.Elvovia.TC.Libs.StatusMap;
-using Braroro.Elvovia.TC.Libs.StatusMap.Typed.Asset;
 using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Config;
 
 namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Logic

@@ -289,7 +289,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
         /// Integer32 becomes int and Counter32 becomes uint. OctetString becomes a raw byte array.
         /// Any other type throws, and Get treats that as a failed attempt.
         /// </summary>
-        private object ConvertToPrimitiveType(object value) =>
+        internal static object ConvertToPrimitiveType(object value) =>
         value switch
         {
             Integer32 intValue => (object)intValue.ToInt32(),

@@ -12,6 +12,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
     using Braroro.Elvovia.TC.Libs.Abstractions.Logging;
     using Braroro.Elvovia.TC.Libs.Abstractions.ServiceHosting;
     using Braroro.Elvovia.TC.Libs.Abstractions.Util;
+    using ITimer = Braroro.Elvovia.TC.Libs.Abstractions.Util.ITimer;
     using Braroro.Elvovia.TC.Libs.DataModels;
     using Braroro.Elvovia.TC.Libs.Messaging;
     using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Config;

@@ -207,7 +207,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 				Logger.Info($"Connecting to {assetConnectionValue.Key}.");
 				// A new service is resolved for each device, so the variables added below belong
 				// to this device's query only.
-				var service = Resolve<IRetryOnFailService>();
+				var service = Resolve();
 
 				service.AddVariableForGet("EssNtcipSiteDescription", "1.3.6.1.4.1.1206.4.2.5.2.1.2.0");
 				service.AddVariableForGet("sysName", "1.3.6.1.2.1.1.5.0");

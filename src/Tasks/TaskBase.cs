@@ -81,7 +81,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                     Port = int.Parse(asset.Parameters.FirstOrDefault(p => p.Key == portKey && p.Value != null).Value.ToString()),
 #pragma warning restore CS8602
                     Community = community,
-                    Version = SnmpClient.SnmpVersion.Version1
+                    Version = SnmpVersion.Version1
                 });
             }
             return snmpClients;

@@ -1,5 +1,4 @@
 using Braroro.Elvovia.Libs.DependencyInjection;
-using Braroro.Elvovia.TC.Libs.Abstractions.DataModels;
 using Braroro.Elvovia.TC.Libs.Messaging;
 using Braroro.Elvovia.TC.Libs.StatusMap;
 using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Abstractions.Config;
@@ -14,9 +13,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using SnmpSharpNetCore;
 using Braroro.Elvovia.TC.Libs.Abstractions.SnmpClient;
-using Braroro.Elvovia.TC.Libs.PubSub;
 using System.Threading;
 using System.Threading.Tasks;
 

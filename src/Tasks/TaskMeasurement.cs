@@ -5,7 +5,6 @@ using Braroro.Elvovia.TC.Libs.Abstractions.Util;
 using Braroro.Elvovia.TC.Libs.DataModels;
 using Braroro.Elvovia.TC.Libs.Messaging;
 using Braroro.Elvovia.TC.Libs.StatusMap;
-using Braroro.Elvovia.TC.Libs.StatusMap.Device;
 using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Abstractions.Config;
 using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Abstractions.Data;
 using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Abstractions.WorkerService;
@@ -225,7 +224,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                         measurementDb.Samples.Add(new SampleDb()
                         {
                             SampleTime = sample.SampleTime,
-                            Accuracy = sample.Accuracy,
+                            Accuracy = sample.Accuracy ?? default,
                             Value = ObjectSerializer.Serialize(sample.Value), // serializable object
                             SampleType = sample.Type.Type,
                             SampleUnitType = sample.Type.Unit,

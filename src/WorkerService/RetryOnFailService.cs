@@ -8,6 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using static Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp.RetryOnFailService;
 
 namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.WorkerService
 {
@@ -203,7 +204,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.WorkerService
         /// Returns every queued OID keyed to its value, or to null when it hit a logic error code
         /// or used up all attempts; the queue is cleared afterwards.
         /// </summary>
-        public Dictionary<string, object> Get(string assetUid, ISnmpClientConfiguration snmpConfig)
+        public Dictionary<string, dynamic> Get(string assetUid, ISnmpClientConfiguration snmpConfig)
         {
             SetConfig(assetUid, snmpConfig);
             snmpClient.CreateRequest();

@@ -25,6 +25,6 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Abstractions.WorkerService
         /// <summary>
         /// Sends all variables added for get and returns the read values keyed by name.
         /// </summary>
-        Dictionary<string, object> Get(string assetUid, ISnmpClientConfiguration snmpConfig);
+        Dictionary<string, dynamic> Get(string assetUid, ISnmpClientConfiguration snmpConfig);
     }
 }

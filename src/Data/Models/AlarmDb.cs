@@ -6,7 +6,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// AlarmDb.
     /// </summary>
-    public class AlarmDb
+    public class AlarmDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Id.

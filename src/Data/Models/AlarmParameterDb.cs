@@ -5,7 +5,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// AlarmParameterDb.
     /// </summary>
-    public class AlarmParameterDb
+    public class AlarmParameterDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Id.

@@ -5,7 +5,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// One asset.
     /// </summary>
-    public class AssetDb
+    public class AssetDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="AssetDb"/> class.

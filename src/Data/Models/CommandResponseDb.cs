@@ -6,7 +6,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// CommandResponseDb.
     /// </summary>
-    public class CommandResponseDb
+    public class CommandResponseDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Id.

@@ -5,7 +5,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// CommandResponseParameterDb.
     /// </summary>
-    public class CommandResponseParameterDb
+    public class CommandResponseParameterDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="CommandResponseParameterDb"/> class.

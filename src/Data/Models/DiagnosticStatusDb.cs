@@ -5,7 +5,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// DiagnosticStatusDb.
     /// </summary>
-    public class DiagnosticStatusDb
+    public class DiagnosticStatusDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="DiagnosticStatusDb"/> class.

@@ -5,7 +5,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// FailedSnmpRequestDb.
     /// </summary>
-    public class FailedSnmpRequestDb
+    public class FailedSnmpRequestDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Id.

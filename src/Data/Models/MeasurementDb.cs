@@ -7,7 +7,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// MeasurementDb.
     /// </summary>
-    public class MeasurementDb
+    public class MeasurementDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Id.

@@ -6,7 +6,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// RecoveryAlarmDb.
     /// </summary>
-    public class RecoveryAlarmDb
+    public class RecoveryAlarmDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Id.

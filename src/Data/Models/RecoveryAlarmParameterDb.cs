@@ -5,7 +5,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// RecoveryAlarmParameterDb.
     /// </summary>
-    public class RecoveryAlarmParameterDb
+    public class RecoveryAlarmParameterDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="RecoveryAlarmParameterDb"/> class.

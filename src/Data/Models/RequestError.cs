@@ -21,5 +21,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
         /// The alarm was solved and is awaiting to be removed from database.
         /// </summary>
         Solved,
+
+        NoError,
     }
 }

@@ -7,7 +7,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data.Models
     /// <summary>
     /// SampleDb.
     /// </summary>
-    public class SampleDb
+    public class SampleDb : Abstractions.Data.IPersistenceEntity
     {
         /// <summary>
         /// Id.
