@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Microsoft.Extensions.Hosting;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
+{
+    public class ProgramTests
+    {
+        /// <summary>
+        /// A folder of the test's own, with an assets file of two stations (the stand-in, and a
+        /// port where nothing answers), made the current folder for the database file.
+        /// </summary>
+        internal static string Workspace()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), $"ntcip-run-{Guid.NewGuid():N}")).FullName;
+            File.WriteAllText(Path.Combine(folder, "assets.json"), $@"[
+  {{ ""Uid"": ""ess-1"", ""Code"": ""ESS-01"", ""Description"": ""Main road km 12"", ""Type"": ""EnvironmentSensor"", ""DeviceType"": ""NTCIP 1204"",
+     ""Parameters"": [ {{ ""Key"": ""IP_ADDRESS"", ""Value"": ""127.0.0.1"" }}, {{ ""Key"": ""SNMP"", ""Value"": ""{Station.Port}"" }} ] }},
+  {{ ""Uid"": ""ess-2"", ""Code"": ""ESS-02"", ""Description"": ""Bridge"", ""Type"": ""EnvironmentSensor"", ""DeviceType"": ""NTCIP 1204"",
+     ""Parameters"": [ {{ ""Key"": ""IP_ADDRESS"", ""Value"": ""127.0.0.1"" }}, {{ ""Key"": ""SNMP"", ""Value"": ""{Station.SilentPort}"" }} ] }}
+]");
+            Directory.CreateDirectory(Path.Combine(folder, "queues"));
+            Environment.CurrentDirectory = folder;
+            return folder;
+        }
+
+        /// <summary>Waits for the first message file of a queue folder.</summary>
+        internal static JObject WaitForMessage(string folder, int seconds = 30)
+        {
+            for (var waited = 0; waited < seconds * 10; waited++)
+            {
+                var file = Directory.Exists(folder) ? Directory.GetFiles(folder, "*.json").OrderBy(f => f).FirstOrDefault() : null;
+                if (file != null)
+                {
+                    return JObject.Parse(File.ReadAllText(file));
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException($"No message in {folder}.");
+        }
+
+        [Fact]
+        public void TheHostSendsTheDiagnosticStatusOfEachStation()
+        {
+            var folder = Workspace();
+            using var host = Program.CreateHostBuilder(new[] { "--MessageBroker:RootFolder=queues", "--StatusMap:AssetsFile=assets.json" }).Build();
+            host.Start();
+
+            var message = WaitForMessage(Path.Combine(folder, "queues", "diagnostics"));
+            host.StopAsync().Wait();
+
+            Assert.Equal("DiagnosticStatusCollection", (string)message["Type"]);
+            var statuses = message["Message"]["Items"].ToDictionary(i => (string)i["AssociatedAsset"], i => (int)i["Parameters"][0]["Value"]);
+            Assert.Equal(1, statuses["ess-1"]);
+            Assert.Equal(2, statuses["ess-2"]);
+            Assert.True(File.Exists(Path.Combine(folder, "ntcip1204adapter.db")));
+        }
+    }
+}
