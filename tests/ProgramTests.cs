@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
+using Microsoft.Data.Sqlite;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -25,6 +28,8 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
 ]");
             Directory.CreateDirectory(Path.Combine(folder, "queues"));
             Environment.CurrentDirectory = folder;
+            // Pooled connections still point at the database file of an earlier folder.
+            SqliteConnection.ClearAllPools();
             return folder;
         }
 
@@ -43,11 +48,20 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
             throw new TimeoutException($"No message in {folder}.");
         }
 
+        /// <summary>The hosted task of the given type, as Program wires it, not started.</summary>
+        internal static T HostedTask<T>(IHost host) => host.Services.GetServices<IHostedService>().OfType<T>().Single();
+
+        /// <summary>Runs one of a task's timer callbacks (a pass, a store or a send).</summary>
+        internal static void Tick(object task, string callback) =>
+            task.GetType().GetMethod(callback, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, new object[] { null });
+
+        internal static IHost BuildHost() => Program.CreateHostBuilder(new[] { "--MessageBroker:RootFolder=queues", "--StatusMap:AssetsFile=assets.json" }).Build();
+
         [Fact]
         public void TheHostSendsTheDiagnosticStatusOfEachStation()
         {
             var folder = Workspace();
-            using var host = Program.CreateHostBuilder(new[] { "--MessageBroker:RootFolder=queues", "--StatusMap:AssetsFile=assets.json" }).Build();
+            using var host = BuildHost();
             host.Start();
 
             var message = WaitForMessage(Path.Combine(folder, "queues", "diagnostics"));

@@ -99,10 +99,30 @@ namespace Braroro.Elvovia.TC.Libs.Abstractions.Util
         void Stop();
     }
 
-    public class TimerFactory
+    /// <summary>Makes the timers of one service; disposing it disposes them.</summary>
+    public class TimerFactory : IDisposable
     {
+        private readonly System.Collections.Generic.List<ITimer> timers = new System.Collections.Generic.List<ITimer>();
+
         /// <summary>A timer that calls back every interval milliseconds once started.</summary>
-        public ITimer CreateInstance(Action<object> callback, int interval, string name) => new IntervalTimer(callback, interval, name);
+        public ITimer CreateInstance(Action<object> callback, int interval, string name)
+        {
+            var timer = new IntervalTimer(callback, interval, name);
+            lock (timers)
+            {
+                timers.Add(timer);
+            }
+            return timer;
+        }
+
+        public void Dispose()
+        {
+            lock (timers)
+            {
+                timers.ForEach(t => t.Dispose());
+                timers.Clear();
+            }
+        }
 
         private sealed class IntervalTimer : ITimer
         {
@@ -163,6 +183,7 @@ namespace Braroro.Elvovia.TC.Libs.Abstractions.ServiceHosting
             if (disposing)
             {
                 mainTimer?.Dispose();
+                TimerFactory.Dispose();
             }
         }
     }
