@@ -15,9 +15,9 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
         private const string Category = "1.3.6.1.4.1.1206.4.2.5.2.1.1.0";
         private const string TotalSun = "1.3.6.1.4.1.1206.4.2.5.1.14.31.0";
 
-        internal static RetryOnFailService Create(TestDbContext context, int attempts = 2) => new RetryOnFailService(
+        internal static RetryOnFailService Create(TestDbContext context, int attempts = 2, int intervalSeconds = 0) => new RetryOnFailService(
             new SnmpClientNtcip(new SnmpClientLextmConfiguration { Timeout = 500 }),
-            new RetryOnFailServiceConfig { GetAttemptsNumber = attempts, SetAttemptsNumber = attempts },
+            new RetryOnFailServiceConfig { GetAttemptsNumber = attempts, SetAttemptsNumber = attempts, GetIntervalAmongAttempts = intervalSeconds },
             new SupportedMeasuresService(new TaskBaseConnectionParametersConfig { Address = "IP_ADDRESS" }, new JsonSerializer()),
             new FailedSnmpRequestDbRepository(context));
 

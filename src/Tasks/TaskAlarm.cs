@@ -411,14 +411,14 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                     {
                         // Group by asset and description: a New request with no matching stored
                         // alarm starts a new alarm; otherwise it is added as a parameter to the
-                        // existing one.
+                        // existing one, unless an alarm of the asset already holds it.
                         if (!allStoredAlarm.Any(a => a.Description == newFailedRequest.Description && a.AssociatedAsset == newFailedRequest.AssociatedAsset))
                         {
 
                             failedRequest.Add(newFailedRequest);
 
                         }
-                        else
+                        else if (!allStoredAlarm.Any(a => a.AssociatedAsset == newFailedRequest.AssociatedAsset && a.AlarmParameters.Any(p => p.Key == newFailedRequest.OidName)))
                         {
                             solvedFailedRequest.Add(newFailedRequest);
                         }
