@@ -55,7 +55,8 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
         internal static void Tick(object task, string callback) =>
             task.GetType().GetMethod(callback, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(task, new object[] { null });
 
-        internal static IHost BuildHost() => Program.CreateHostBuilder(new[] { "--MessageBroker:RootFolder=queues", "--StatusMap:AssetsFile=assets.json" }).Build();
+        internal static IHost BuildHost(string incomingQueue = "commands") =>
+            Program.CreateHostBuilder(new[] { "--MessageBroker:RootFolder=queues", "--StatusMap:AssetsFile=assets.json", $"--TaskControl:IncomingQueue={incomingQueue}" }).Build();
 
         [Fact]
         public void TheHostSendsTheDiagnosticStatusOfEachStation()

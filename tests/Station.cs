@@ -33,6 +33,9 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
         /// <summary>Sets an integer reading of the station (an override -rw line).</summary>
         public static void Set(string oid, int value) => Run("snmpset", $"-v1 -c public -M /dev/null 127.0.0.1:{Port} {oid} i {value}");
 
+        /// <summary>Sets an octet-string reading of the station, given in hex.</summary>
+        public static void SetHex(string oid, string hex) => Run("snmpset", $"-v1 -c public -M /dev/null 127.0.0.1:{Port} {oid} x {hex}");
+
         public static void Run(string file, string arguments)
         {
             using var process = Process.Start(new ProcessStartInfo(file, arguments) { RedirectStandardOutput = true, RedirectStandardError = true });

@@ -210,7 +210,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
             // Commands are grouped by asset. Only assets returned by GetAssetsConnectionValue are
             // iterated, so a command whose asset has no connection entry produces no response at
             // all.
-            var associatedAssets = commandCollection.Items.Select(a => a.AssociatedAsset).ToList();
+            var associatedAssets = commandCollection.Items.Select(a => a.AssociatedAsset).Distinct().ToList();
             foreach (var connectionValue in GetAssetsConnectionValue(associatedAssets))
             {
                 // Duplicate commands for the same asset are kept, and each one triggers its own
