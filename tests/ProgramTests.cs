@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
+using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data;
+using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks;
 using Microsoft.Data.Sqlite;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
@@ -17,11 +19,11 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
         /// A folder of the test's own, with an assets file of two stations (the stand-in, and a
         /// port where nothing answers), made the current folder for the database file.
         /// </summary>
-        internal static string Workspace()
+        internal static string Workspace(string description = "Main road km 12")
         {
             var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), $"ntcip-run-{Guid.NewGuid():N}")).FullName;
             File.WriteAllText(Path.Combine(folder, "assets.json"), $@"[
-  {{ ""Uid"": ""ess-1"", ""Code"": ""ESS-01"", ""Description"": ""Main road km 12"", ""Type"": ""EnvironmentSensor"", ""DeviceType"": ""NTCIP 1204"",
+  {{ ""Uid"": ""ess-1"", ""Code"": ""ESS-01"", ""Description"": ""{description}"", ""Type"": ""EnvironmentSensor"", ""DeviceType"": ""NTCIP 1204"",
      ""Parameters"": [ {{ ""Key"": ""IP_ADDRESS"", ""Value"": ""127.0.0.1"" }}, {{ ""Key"": ""SNMP"", ""Value"": ""{Station.Port}"" }} ] }},
   {{ ""Uid"": ""ess-2"", ""Code"": ""ESS-02"", ""Description"": ""Bridge"", ""Type"": ""EnvironmentSensor"", ""DeviceType"": ""NTCIP 1204"",
      ""Parameters"": [ {{ ""Key"": ""IP_ADDRESS"", ""Value"": ""127.0.0.1"" }}, {{ ""Key"": ""SNMP"", ""Value"": ""{Station.SilentPort}"" }} ] }}
@@ -73,6 +75,32 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
             Assert.Equal(1, statuses["ess-1"]);
             Assert.Equal(2, statuses["ess-2"]);
             Assert.True(File.Exists(Path.Combine(folder, "ntcip1204adapter.db")));
+        }
+
+        [Fact]
+        public void DiagnosticStatusesTheBrokerRefusesAreStoredAndSentLater()
+        {
+            var folder = Workspace();
+            Directory.Delete(Path.Combine(folder, "queues"));
+            using var host = BuildHost();
+            var task = HostedTask<TaskDiagnostic>(host);
+
+            Tick(task, "OnTimerElapsed");
+            Tick(task, "StoreDiagnosticStatus");
+            using (var context = new Ntcip1204AdapterDbContext())
+            {
+                Assert.Equal(new[] { ("ess-1", 1), ("ess-2", 2) }, context.DiagnosticStatusesDb.AsEnumerable().Select(d => (d.UId, d.Status)).OrderBy(d => d.UId));
+            }
+
+            Directory.CreateDirectory(Path.Combine(folder, "queues"));
+            Tick(task, "TryToSend");
+
+            var message = WaitForMessage(Path.Combine(folder, "queues", "diagnostics"), 1);
+            Assert.Equal(new[] { "ess-1", "ess-2" }, message["Message"]["Items"].Select(i => (string)i["AssociatedAsset"]).OrderBy(a => a));
+            using (var context = new Ntcip1204AdapterDbContext())
+            {
+                Assert.Empty(context.DiagnosticStatusesDb);
+            }
         }
     }
 }

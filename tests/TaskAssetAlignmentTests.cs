@@ -1,0 +1,59 @@
+using System.IO;
+using System.Linq;
+using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data;
+using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks;
+using Xunit;
+
+namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
+{
+    public class TaskAssetAlignmentTests
+    {
+        [Fact]
+        public void AStationThatMatchesNoAssetIsSent()
+        {
+            var known = ProgramTests.Workspace();
+            using (var host = ProgramTests.BuildHost())
+            {
+                ProgramTests.Tick(ProgramTests.HostedTask<TaskAssetAlignment>(host), "OnTimerElapsed");
+            }
+            Assert.False(Directory.Exists(Path.Combine(known, "queues", "assets")));
+
+            var folder = ProgramTests.Workspace(description: "Main road km 11");
+            using (var host = ProgramTests.BuildHost())
+            {
+                ProgramTests.Tick(ProgramTests.HostedTask<TaskAssetAlignment>(host), "OnTimerElapsed");
+            }
+
+            var message = ProgramTests.WaitForMessage(Path.Combine(folder, "queues", "assets"), 1);
+            Assert.Equal("AssetCollection", (string)message["Type"]);
+            var asset = Assert.Single(message["Message"]["Items"]);
+            Assert.Equal(("ESS-01", "Main road km 12"), ((string)asset["Code"], (string)asset["Description"]));
+        }
+
+        [Fact]
+        public void NewAssetsTheBrokerRefusesAreStoredAndSentLater()
+        {
+            var folder = ProgramTests.Workspace(description: "Main road km 11");
+            Directory.Delete(Path.Combine(folder, "queues"));
+            using var host = ProgramTests.BuildHost();
+            var task = ProgramTests.HostedTask<TaskAssetAlignment>(host);
+
+            ProgramTests.Tick(task, "OnTimerElapsed");
+            ProgramTests.Tick(task, "StoreAssets");
+            using (var context = new Ntcip1204AdapterDbContext())
+            {
+                Assert.Equal("ESS-01", context.AssetsDb.Single().Code);
+            }
+
+            Directory.CreateDirectory(Path.Combine(folder, "queues"));
+            ProgramTests.Tick(task, "TryToSend");
+
+            var message = ProgramTests.WaitForMessage(Path.Combine(folder, "queues", "assets"), 1);
+            Assert.Equal("Main road km 12", (string)message["Message"]["Items"].Single()["Description"]);
+            using (var context = new Ntcip1204AdapterDbContext())
+            {
+                Assert.Empty(context.AssetsDb);
+            }
+        }
+    }
+}
