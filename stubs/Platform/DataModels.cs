@@ -37,21 +37,15 @@ namespace Braroro.Elvovia.TC.Libs.DataModels
         TRAFFIC
     }
 
-    public class AssetParameter
+    public class AssetParameter : Parameter
     {
         public AssetParameter()
         {
         }
 
-        public AssetParameter(string key, object value)
+        public AssetParameter(string key, object value) : base(key, value)
         {
-            Key = key;
-            Value = value;
         }
-
-        public string Key { get; set; }
-
-        public object Value { get; set; }
     }
 
     public class Asset
