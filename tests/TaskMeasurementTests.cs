@@ -40,6 +40,27 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
         }
 
         [Fact]
+        public void AReadingEqualToItsNoValueMarkerMakesNoSample()
+        {
+            const string CloudSituation = "1.3.6.1.4.1.1206.4.2.5.2.7.1.0";
+            var folder = ProgramTests.Workspace();
+            using var host = ProgramTests.BuildHost();
+            try
+            {
+                Station.Set(CloudSituation, -1);
+                ProgramTests.Tick(ProgramTests.HostedTask<TaskMeasurement>(host), "OnTimerElapsed");
+            }
+            finally
+            {
+                Station.Set(CloudSituation, 3);
+            }
+
+            var message = ProgramTests.WaitForMessage(Path.Combine(folder, "queues", "measurements"), 1);
+            Assert.Empty(Samples(message, "CloudCoverSituation"));
+            Assert.NotEmpty(Samples(message, "VisibilitySituation"));
+        }
+
+        [Fact]
         public void MeasurementsTheBrokerRefusesAreStoredAndSentLater()
         {
             var folder = ProgramTests.Workspace();
