@@ -16,8 +16,8 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
     /// </summary>
     public static class Station
     {
-        public const int Port = 16161;
-        public const int SilentPort = 16169;
+        public static readonly int Port = 16161;
+        public static readonly int SilentPort = 16169;
 
         public static readonly string Root = FindRoot();
 
