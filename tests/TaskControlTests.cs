@@ -101,22 +101,28 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
         {
             var folder = ProgramTests.Workspace();
             Directory.Delete(Path.Combine(folder, "queues"));
-            using var host = ProgramTests.BuildHost(Path.Combine(folder, "incoming"));
-            var task = ProgramTests.HostedTask<TaskControl>(host);
-            host.Start();
-
-            Drop(Path.Combine(folder, "incoming"), "1", Command("EssGetAirTemperature", "essTemperatureSesorIndex", 2));
-            for (var waited = 0; waited < 100 && !StoredResponses().Any(); waited++)
+            using (var host = ProgramTests.BuildHost(Path.Combine(folder, "incoming")))
             {
-                System.Threading.Thread.Sleep(100);
-                ProgramTests.Tick(task, "StoreCommandResponse");
+                var task = ProgramTests.HostedTask<TaskControl>(host);
+                host.Start();
+
+                Drop(Path.Combine(folder, "incoming"), "1", Command("EssGetAirTemperature", "essTemperatureSesorIndex", 2));
+                for (var waited = 0; waited < 100 && !StoredResponses().Any(); waited++)
+                {
+                    System.Threading.Thread.Sleep(100);
+                    ProgramTests.Tick(task, "StoreCommandResponse");
+                }
+                Assert.Equal("ess-1", StoredResponses().Single().Uid);
+                host.StopAsync().Wait();
             }
-            Assert.Equal("ess-1", StoredResponses().Single().Uid);
 
             Directory.CreateDirectory(Path.Combine(folder, "queues"));
-            ProgramTests.Tick(task, "TryToSend");
+            // A new host, as after a restart: its task's context tracks none of the stored rows.
+            using (var restarted = ProgramTests.BuildHost())
+            {
+                ProgramTests.Tick(ProgramTests.HostedTask<TaskControl>(restarted), "TryToSend");
+            }
             var response = Assert.Single(Responses(folder));
-            host.StopAsync().Wait();
 
             Assert.Equal(228L, Value(response));
             Assert.Empty(StoredResponses());

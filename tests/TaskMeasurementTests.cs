@@ -65,11 +65,12 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
         {
             var folder = ProgramTests.Workspace();
             Directory.Delete(Path.Combine(folder, "queues"));
-            using var host = ProgramTests.BuildHost();
-            var task = ProgramTests.HostedTask<TaskMeasurement>(host);
-
-            ProgramTests.Tick(task, "OnTimerElapsed");
-            ProgramTests.Tick(task, "StoreMeasurementSample");
+            using (var host = ProgramTests.BuildHost())
+            {
+                var task = ProgramTests.HostedTask<TaskMeasurement>(host);
+                ProgramTests.Tick(task, "OnTimerElapsed");
+                ProgramTests.Tick(task, "StoreMeasurementSample");
+            }
 
             using (var context = new Ntcip1204AdapterDbContext())
             {
@@ -79,7 +80,11 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
             }
 
             Directory.CreateDirectory(Path.Combine(folder, "queues"));
-            ProgramTests.Tick(task, "TryToSend");
+            // A new host, as after a restart: its task's context tracks none of the stored rows.
+            using (var host = ProgramTests.BuildHost())
+            {
+                ProgramTests.Tick(ProgramTests.HostedTask<TaskMeasurement>(host), "TryToSend");
+            }
 
             var message = ProgramTests.WaitForMessage(Path.Combine(folder, "queues", "measurements"), 1);
             Assert.Equal(new[] { 23.5, 22.8 }, Samples(message, "AirTemp").Select(s => (double)s["Value"]));

@@ -16,6 +16,7 @@ using System.Linq;
 using Braroro.Elvovia.TC.Libs.Abstractions.SnmpClient;
 using System.Threading;
 using System.Threading.Tasks;
+using Microsoft.EntityFrameworkCore;
 
 namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 {
@@ -183,7 +184,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
         private CommandResponseCollection LoadStoredCommandResponseForResend()
         {
             var retVal = new CommandResponseCollection { Items = new List<CommandResponse>() };
-            var commandResponeDbCollection = commandResponseDbRepository.GetAll();
+            var commandResponeDbCollection = commandResponseDbRepository.GetAll().Include(c => c.CommandResponseParameters);
 
             foreach (var item in commandResponeDbCollection.ToList())
             {

@@ -15,6 +15,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Braroro.Elvovia.TC.Libs.Abstractions.Extensions;
+using Microsoft.EntityFrameworkCore;
 
 namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 {
@@ -240,7 +241,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
         private MeasurementCollection LoadStoredMeasurement()
         {
             MeasurementCollection measurementCollection = new MeasurementCollection {Items = new List<Measurement>()};
-            var measurementsDb = measurementDbRepository.GetAll().ToList();
+            var measurementsDb = measurementDbRepository.GetAll().Include(m => m.Samples).ToList();
 
             foreach (MeasurementDb measurementDb in measurementsDb)
             {
