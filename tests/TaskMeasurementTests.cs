@@ -1,12 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using Braroro.Elvovia.TC.Libs.DataModels;
 using Braroro.Elvovia.TC.Libs.StatusMap;
 using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Abstractions.WorkerService;
 using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data;
 using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks;
+using Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Utility;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
@@ -93,6 +96,14 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
                 Assert.Empty(context.Measurements);
                 Assert.Empty(context.Samples);
             }
+        }
+
+        [Fact]
+        public void AStoredValueIsReadBackOnlyAsAReadingType()
+        {
+            Assert.Equal(23.5, ObjectSerializer.Deserialize(ObjectSerializer.Serialize(23.5)));
+            Assert.Equal(new[] { 200, 300 }, ObjectSerializer.Deserialize(ObjectSerializer.Serialize(new[] { 200, 300 })));
+            Assert.Throws<SerializationException>(() => ObjectSerializer.Deserialize(ObjectSerializer.Serialize(new List<int> { 200 })));
         }
 
         [Fact]

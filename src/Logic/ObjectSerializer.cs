@@ -29,7 +29,8 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Logic
         }
 
         /// <summary>
-        /// Deserializes an object from a byte array using binary formatting.
+        /// Deserializes an object from a byte array using binary formatting. Only primitives,
+        /// strings, decimals, dates and arrays of them are read; any other type throws.
         /// </summary>
         /// <param name="ToDeserialize">The byte array containing the serialized object to deserialize. Cannot be null.</param>
         /// <returns>The deserialized object represented by the byte array.</returns>
@@ -37,7 +38,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Logic
         {
             using (var ms = new MemoryStream(ToDeserialize))
             {
-                var formatter = new BinaryFormatter();
+                var formatter = new BinaryFormatter { Binder = new Utility.ObjectSerializer.StoredValueBinder() };
                 return formatter.Deserialize(ms);
             }
         }
