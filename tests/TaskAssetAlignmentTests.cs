@@ -55,5 +55,32 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
                 Assert.Empty(context.AssetsDb);
             }
         }
+
+        [Fact]
+        public void AStoredAssetTakesTheStationsNewDescription()
+        {
+            const string SiteDescription = "1.3.6.1.4.1.1206.4.2.5.2.1.2.0";
+            var folder = ProgramTests.Workspace(description: "Main road km 11");
+            Directory.Delete(Path.Combine(folder, "queues"));
+            using var host = ProgramTests.BuildHost();
+            var task = ProgramTests.HostedTask<TaskAssetAlignment>(host);
+
+            ProgramTests.Tick(task, "OnTimerElapsed");
+            ProgramTests.Tick(task, "StoreAssets");
+            try
+            {
+                Station.SetHex(SiteDescription, "4D61696E20726F6164206B6D203133"); // "Main road km 13"
+                ProgramTests.Tick(task, "OnTimerElapsed");
+            }
+            finally
+            {
+                Station.SetHex(SiteDescription, "4D61696E20726F6164206B6D203132"); // "Main road km 12"
+            }
+            ProgramTests.Tick(task, "StoreAssets");
+
+            using var context = new Ntcip1204AdapterDbContext();
+            var stored = Assert.Single(context.AssetsDb);
+            Assert.Equal(("ESS-01", "Main road km 13"), (stored.Code, stored.Description));
+        }
     }
 }

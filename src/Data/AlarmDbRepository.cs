@@ -11,10 +11,9 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data
         public AlarmDbRepository(Ntcip1204AdapterDbContext context) : base(context) { }
 
         /// <summary>
-        /// async void means callers cannot await this method or observe its exceptions, and the
-        /// Delete may still be running after it returns.
+        /// The Delete has finished when this returns, and its exceptions reach the caller.
         /// </summary>
-        public async void UpdateAfterSending(Dictionary<string, string> uidToUpdate)
+        public void UpdateAfterSending(Dictionary<string, string> uidToUpdate)
         {
             var alarmsToUpdate = GetAll().ToList();
             foreach (var alarmDb in alarmsToUpdate)
@@ -50,7 +49,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data
 
             // Alarms whose parameters are all Solved are deleted. All() is true for an empty set,
             // so an alarm with no parameters left is deleted too.
-            await Delete(GetAll().Where(a => a.AlarmParameters.All(r => r.RequestError == RequestError.Solved)).ToList());
+            Delete(GetAll().Where(a => a.AlarmParameters.All(r => r.RequestError == RequestError.Solved)).ToList()).GetAwaiter().GetResult();
         }
         /// <summary>
         /// Items whose Id is not in the database are skipped. Only existing alarms are updated.
@@ -133,6 +132,12 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data
                     // Overwrite client values with values from DB
                     var currentValues = entry.CurrentValues;
                     var databaseValues = entry.GetDatabaseValues();
+                    if (databaseValues == null)
+                    {
+                        // Another writer deleted the parameter: it stays deleted and is no longer tracked.
+                        entry.State = EntityState.Detached;
+                        continue;
+                    }
 
                     foreach (var property in currentValues.Properties)
                     {

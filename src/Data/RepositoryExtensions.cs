@@ -19,11 +19,16 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data
 
             foreach (var asset in values)
             {
-                // An asset counts as stored only if both Code and Description match. A changed
-                // description adds a new row instead of replacing the old one.
-                if (!assetsStored.Any(a => a.Code == asset.Code && a.Description == asset.Description))
+                // An asset is stored once per Code. A changed description replaces the stored one,
+                // and is saved with the new rows.
+                var stored = assetsStored.FirstOrDefault(a => a.Code == asset.Code);
+                if (stored == null)
                 {
                    update.Add(new AssetDb(asset.Code, asset.Description));
+                }
+                else
+                {
+                    stored.Description = asset.Description;
                 }
             }
 

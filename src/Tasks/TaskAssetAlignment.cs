@@ -161,10 +161,15 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 				List<AssetDb> assetsToStoreList = new List<AssetDb>();
 				foreach (var asset in assetsToStore)
 				{
-					// If the asset is not already in the DB, add it
-					if (!assetsDb.Any(a => a.Code == asset.Code && a.Description == asset.Description))
+					// If the asset is not already in the DB, add it; a stored one takes the new description
+					var stored = assetsDb.FirstOrDefault(a => a.Code == asset.Code);
+					if (stored == null)
 					{
 						assetsToStoreList.Add(new AssetDb() { Code = asset.Code, Description = asset.Description });
+					}
+					else
+					{
+						stored.Description = asset.Description;
 					}
 				}
 				Logger.Info($"Saved {assetsToStoreList.Count} Assets into DB.");
