@@ -35,7 +35,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
         
         /// <summary>
         /// Maps an OID prefix to the sensor description saved with a failure. It is matched by
-        /// substring, not by exact OID.
+        /// substring with a trailing dot, not by exact OID.
         /// </summary>
         private readonly Dictionary<string, string> SensorTypeMap = new Dictionary<string, string>
         {
@@ -166,24 +166,23 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
                             if (LogicErrorMap.ContainsKey(oidValue) && LogicErrorMap[oidValue].Equals(primitiveValue))
                             {
                                 Logger.Info($"Failed SNMP Get request on OID {oidName}.", nameof(Get));
-                                // The error-value reading is keyed by the value text with a null
-                                // value. The loop stops without retrying, because a repeat read
-                                // would report the same value.
-                                result.Add(response.Data.ToString(), null);
+                                // The error-value reading is keyed by the OID with a null value.
+                                // The loop stops without retrying, because a repeat read would
+                                // report the same value.
+                                result[oidValue] = null;
                                 StoreParameters(asset, oidName, oidValue);
                                 break;
                             }
                         }
                         
-                        result.Add(response.Data.ToString(), primitiveValue);
+                        result[oidValue] = primitiveValue;
                         // A good read closes any open failure for this asset and OID name.
                         failedRequests.SetAsSolved(asset, oidName);
                         break;
                     }
                     catch (Exception ex) 
                     {
-                        // Every exception counts as an attempt, including unsupported value types
-                        // and a duplicate result key.
+                        // Every exception counts as an attempt, including unsupported value types.
                         attempts++;
                         
                         Logger.Warn($"Attempt {attempts} failed for address{address} - port{port} SNMP Get on OID {oidName}: {ex.Message} ", nameof(Get));
@@ -193,7 +192,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
                             Logger.Error($"Failed SNMP Get address{address} - port{port} request on OID {oidName} after maximum retries.", nameof(Get));
                             // After the last attempt the result is keyed by the OID and holds
                             // null. The loop condition then ends the loop.
-                            result.Add(oidValue, null);
+                            result[oidValue] = null;
                             StoreParameters(asset, oidName, oidValue);
                         }
                         
@@ -225,6 +224,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
                 // only its own OID.
                 snmpClient.AddVariable(value, type);
                 var attempts = 0;
+                result = null;
 
                 do
                 {
@@ -253,9 +253,10 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
 
                 snmpClient.ClearVariable();
                 
-                // A null result means every attempt threw or returned nothing. The remaining
-                // parameters are skipped and null is returned.
-                if (result == null)
+                // A null result means every attempt threw or returned nothing, and a false one that
+                // the variable was refused. The remaining parameters are skipped and that result
+                // is returned.
+                if (result != true)
                 {
                     Logger.Error($"Failed SNMP Set request after maximum retries.", nameof(Set));
                     break;
@@ -265,18 +266,17 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
 
             parameters.Clear();
             
-            // Holds the outcome of the last parameter that was tried, not a combined result for
-            // all of them.
+            // True only when every parameter was set.
             return result;
         }
 
         private string GetNtcip1204SensorType(string oid)
         {
-            // The first key contained in the OID wins, so the order of the map matters. Returns
-            // null when no key matches.
+            // The first key, followed by a dot, contained in the OID wins, so "...2.1" never
+            // matches an OID under "...2.12". Returns null when no key matches.
             foreach (var (sensorType, description) in SensorTypeMap)
             {
-                if (oid.Contains(sensorType))
+                if (oid.Contains(sensorType + "."))
                 {
                     return description;
                 }

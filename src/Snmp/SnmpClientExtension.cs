@@ -260,10 +260,9 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
 
                 #region Pavement treatments
 
-                // The ".index" suffix is added to the scalar treatment count here, but the lookup
-                // below uses the OID without that suffix, so the count is only found when the
-                // reply carries the unsuffixed key.
-                snmpClientService.AddVariableForGet(nameof(SnmpOids.numEssTreatments), "1.3.6.1.4.1.1206.4.2.5.2.11.1.0" + key);
+                // The treatment count is a scalar, so it is read and looked up without the
+                // sensor's ".index" suffix.
+                snmpClientService.AddVariableForGet(nameof(SnmpOids.numEssTreatments), "1.3.6.1.4.1.1206.4.2.5.2.11.1.0");
                 data = snmpClientService.Get(connectionParameter.Key, connectionParameter.Value);
                 if (data != null)
                 {
@@ -346,10 +345,11 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
                     }
 
                     // Signal duration and monitoring detectors are written even after an entry Set
-                    // failed, and this last Set's result replaces the null set by that failure.
+                    // failed, and that failure's null is kept whatever this last Set returns.
                     snmpClientService.AddVariableForSet("1.3.6.1.4.1.1206.4.2.5.2.11.9.0", signalDuration);
                     snmpClientService.AddVariableForSet("1.3.6.1.4.1.1206.4.2.5.2.11.17.0", monitoringDetectors);
-                    state = snmpClientService.Set(connectionParameter.Key, connectionParameter.Value);
+                    bool? finalState = snmpClientService.Set(connectionParameter.Key, connectionParameter.Value);
+                    state = state.HasValue ? finalState : null;
                 }
                 else
                 {
@@ -435,11 +435,12 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
                 if (data != null && data.TryGetValue("1.3.6.1.4.1.1206.4.2.5.2.11.1.0", out numEssTreatmentsData))
                 {
                     int index = 1;
+                    bool entryFailed = false;
                     foreach (var treatment in treatments)
                     {
                         // Unlike the stationary variant, entries beyond the device's treatment
-                        // count are skipped without stopping, and a failed Set for one entry is
-                        // overwritten by the result of the final Set below.
+                        // count are skipped without stopping, and a failed Set for one entry does
+                        // not stop the others but makes the result null.
                         var key = $".{index}";
                         if ((int)numEssTreatmentsData >= index)
                         {
@@ -447,15 +448,17 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
                             snmpClientService.AddVariableForSet("1.3.6.1.4.1.1206.4.2.5.2.11.2.1.3" + key, treatment.EssPaveTreatProductForm);
                             snmpClientService.AddVariableForSet("1.3.6.1.4.1.1206.4.2.5.2.11.2.1.4" + key, treatment.EssPercentProductMix);
                             state = snmpClientService.Set(connectionParameter.Key, connectionParameter.Value);
+                            entryFailed |= !state.HasValue;
                         }
                         index++;
                     }
 
                     // The treatment amount and width are written even when an entry Set failed,
-                    // and only this last Set decides the return value.
+                    // and that failure's null is kept whatever this last Set returns.
                     snmpClientService.AddVariableForSet("1.3.6.1.4.1.1206.4.2.5.2.11.3.0", essPaveTreatmentAmount);
                     snmpClientService.AddVariableForSet("1.3.6.1.4.1.1206.4.2.5.2.11.4.0", essPaveTreatmentWidth);
-                    state = snmpClientService.Set(connectionParameter.Key, connectionParameter.Value);
+                    bool? finalState = snmpClientService.Set(connectionParameter.Key, connectionParameter.Value);
+                    state = entryFailed ? null : finalState;
                 }
                 else
                 {

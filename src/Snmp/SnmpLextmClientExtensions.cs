@@ -39,14 +39,14 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
                     new Variable(new ObjectIdentifier("1.3.6.1.4.1.1206.4.2.5.2.1.1.0")),
                 };
                 
-                // Runs synchronously on the caller's thread because nothing here is awaited. The
-                // timeout from the client bounds how long the call blocks.
-                return Get(
+                // Messenger.Get blocks until the agent answers or the timeout elapses, so it is
+                // moved to the thread pool to keep the async caller from holding its thread.
+                return await Task.Run(() => Get(
                     VersionCode.V1,
                     new IPEndPoint(IPAddress.Parse(client.GetHost()), client.GetPort()),
                     new OctetString(client.GetCommunity()),
                     essSwVersionOid,
-                    timeout: client.GetTimeout()).ToList();
+                    timeout: client.GetTimeout()).ToList());
             }
             catch (Exception)
             {
@@ -923,12 +923,11 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
                     // Check each variable for null or undefined data
                     foreach (var variable in result)
                     {
-                        // Each variable with null Data opens alarms for the whole request list
-                        // again. Two null variables in a request of five OIDs produce ten alarm
-                        // submissions.
+                        // Each variable with null Data opens an alarm for its own requested OID
+                        // only.
                         if (variable.Data == null)
                         {
-                            OpenAlarm(asset, alarmCache, oids, client, alarmGroupConfig);
+                            OpenAlarm(asset, alarmCache, oids.Where(oid => oid.Id.ToString() == variable.Id.ToString()).ToList(), client, alarmGroupConfig);
                             Logger.Warn($"No response or null data for OID {variable.Id} from host {client.GetHost()}");
                         }
                         else

@@ -34,11 +34,8 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp.DataModel
         /// <param name="stream">The stream.</param>
         public void AppendBytesTo(Stream stream)
         {
-            // BitConverter writes the four bytes in the machine's byte order, so on a
-            // little-endian host the value 1 is written as 01 00 00 00 with no type or length
-            // prefix.
-            byte[] bytes = BitConverter.GetBytes(_value);
-            stream.Write(bytes, 0, bytes.Length);
+            // Written as a BER INTEGER: type, length and the value's two's-complement bytes.
+            new Integer32(_value).AppendBytesTo(stream);
         }
 
         /// <summary>
