@@ -43,6 +43,20 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
         }
 
         [Fact]
+        public void AnAssetWithoutAnAddressIsPassedOver()
+        {
+            var folder = ProgramTests.Workspace();
+            var assets = Path.Combine(folder, "assets.json");
+            File.WriteAllText(assets, File.ReadAllText(assets).Replace("[\n", @"[ { ""Uid"": ""ess-3"", ""Code"": ""ESS-03"", ""Description"": ""New"", ""Type"": ""EnvironmentSensor"", ""DeviceType"": ""NTCIP 1204"", ""Parameters"": [] },"));
+            using var host = ProgramTests.BuildHost();
+
+            ProgramTests.Tick(ProgramTests.HostedTask<TaskMeasurement>(host), "OnTimerElapsed");
+
+            var message = ProgramTests.WaitForMessage(Path.Combine(folder, "queues", "measurements"), 1);
+            Assert.Equal("ess-1", (string)message["Message"]["Items"].Single()["AssociatedAsset"]);
+        }
+
+        [Fact]
         public void AReadingEqualToItsNoValueMarkerMakesNoSample()
         {
             const string CloudSituation = "1.3.6.1.4.1.1206.4.2.5.2.7.1.0";

@@ -65,17 +65,18 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 
             foreach (var asset in assets)
             {
+                // An asset without the address or the port parameter cannot be reached, so it is
+                // passed over.
+                if (!asset.Parameters.Any(p => p.Key == addressKey && p.Value != null) || !asset.Parameters.Any(p => p.Key == portKey && p.Value != null))
+                {
+                    continue;
+                }
+
                 // Dictionary.Add throws on a duplicate Uid, so the assets passed in must have
                 // distinct Uids. A port value that is not an integer makes int.Parse throw and
                 // stops the whole build.
                 snmpClients.Add(asset.Uid, new SnmpClientConfiguration()
                 {
-                    /*
-                   Disable the warning.
-                   There is no need to check for nulls because there is a query above which gets all assets that have NTCIP 
-                   in the respective parameters, so it we should never have null.
-                   Having this in mind, disable the warning. 
-                   */
 #pragma warning disable CS8602 
                     Host = asset.Parameters.FirstOrDefault(p => p.Key == addressKey && p.Value != null).Value.ToString(),
                     Port = int.Parse(asset.Parameters.FirstOrDefault(p => p.Key == portKey && p.Value != null).Value.ToString()),

@@ -234,12 +234,12 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.WorkerService
                                 // A logic error code is not retried: it is stored as a failure at
                                 // once and the loop breaks.
                                 Logger.Info($"Failed Snmp Get request on Oid {parameters.oidName}.");
-                                dictionaryFailedOid.Add(firstOid.Key, null);
+                                dictionaryFailedOid[firstOid.Key] = null;
                                 StoreParameters(parameters);
                                 break;
                             }                                
                         }
-                        dictionaryFailedOid.Add(firstOid.Key, valueReceived);
+                        dictionaryFailedOid[firstOid.Key] = valueReceived;
                         // A good value closes any open failure record for this asset and OID name.
                         failedSnmpRequestDbRepository.SetAsSolved(actualUidAsset, parameters.oidName);
                         break;
@@ -258,7 +258,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.WorkerService
                             Logger.Info($"Failed Snmp Get request on Oid {parameters.oidName} after {getAttemptsNumber} attempts - generating alarm");
                             // Keyed by the requested OID here, while the success path uses the key
                             // returned by the client.
-                            dictionaryFailedOid.Add(parameters.oidValue, null);
+                            dictionaryFailedOid[parameters.oidValue] = null;
                             StoreParameters(parameters);
                         }
                     }
@@ -284,6 +284,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.WorkerService
             {
                 snmpClient.AddVariable(parameters.oidValue, parameters.setValue);
                 int i = 0;
+                setResult = null;
                 do
                 {
                     try

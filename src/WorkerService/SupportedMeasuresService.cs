@@ -35,12 +35,13 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.WorkerService
             this.supportedOids[essAsset.Uid] = new List<Tuple<string, bool>>();
 
             string address = this.taskBaseConnectionParameters.Address;
-            string host = essAsset.Parameters.FirstOrDefault(p => p.Key == address && p.Value != null).Value.ToString();
+            // An asset without the address parameter has no host, and so no supported measures.
+            string host = essAsset.Parameters.FirstOrDefault(p => p.Key == address && p.Value != null)?.Value.ToString();
 
             List<HostToOIDs> hostsToOIDs = this.jsonSerializer.DeserializeFile<List<HostToOIDs>>("supportedMeasures.json");
             foreach(HostToOIDs hostToOIDs in hostsToOIDs)
             {
-                if (hostToOIDs.Host.Trim() == host.Trim())
+                if (hostToOIDs.Host.Trim() == host?.Trim())
                 {
                     hostToOIDs.OIDs.ForEach(oid => this.supportedOids[essAsset.Uid].Add(new Tuple<string, bool>(oid.Oid, oid.Supported)));
                 }
