@@ -275,8 +275,9 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                         {
                             newFailedSnmpRequest.Add(newFailedRequest);
                         }
-                        else
+                        else if (!alarmsDb.Any(a => a.AssociatedAsset == newFailedRequest.AssociatedAsset && a.AlarmParameters.Any(p => p.Key == newFailedRequest.OidName)))
                         {
+                            // Joins the existing alarm, unless an alarm of the asset already holds it.
                             solvedFailedSnmpRequest.Add(newFailedRequest);
                         }
                     }

@@ -155,9 +155,10 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
             }
             catch (Exception e)
             {
-                // Setup errors are only logged; the task still completes, and timers that failed
-                // to start are not retried.
+                // Setup errors are logged and thrown again, so the start fails rather than the
+                // task running without its broker or timers.
                 Logger.Error(e.Message ?? "");
+                throw;
             }
 
             return Task.CompletedTask;

@@ -95,7 +95,9 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 			}
 			catch (Exception e)
 			{
+				// Logged and thrown again, so a failed start is not taken for a running task.
 				Logger.Error(e.Message);
+				throw;
 			}
 
 			return Task.CompletedTask;
@@ -217,11 +219,9 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 				service.AddVariableForGet("EssNtcipSiteDescription", "1.3.6.1.4.1.1206.4.2.5.2.1.2.0");
 				service.AddVariableForGet("sysName", "1.3.6.1.2.1.1.5.0");
 				var result = service.Get(assetConnectionValue.Key, assetConnectionValue.Value);
-				// Only the site description is checked. The sysName value is read below with the
-				// null-forgiving operator, so if a device returns a description but no name,
-				// GetString gets null and throws. That exception reaches OnTimerElapsed and ends
-				// this whole run, and the devices found so far are not sent.
-				if (result?.GetValueOrDefault("1.3.6.1.4.1.1206.4.2.5.2.1.2.0") != null)
+				// A device that returns no site description or no sysName is passed over, and the
+				// run goes on with the other devices.
+				if (result?.GetValueOrDefault("1.3.6.1.4.1.1206.4.2.5.2.1.2.0") != null && result.GetValueOrDefault("1.3.6.1.2.1.1.5.0") != null)
 				{
                     string description = Encoding.UTF8.GetString(result.GetValueOrDefault("1.3.6.1.4.1.1206.4.2.5.2.1.2.0")!);
 					string code = Encoding.UTF8.GetString(result.GetValueOrDefault("1.3.6.1.2.1.1.5.0")!);
@@ -253,14 +253,14 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 						Logger.Info("Error sending assets. Storing into DB for a future sending attempt.");
 						// A false return and an exception are handled the same way: the items are
 						// kept in memory until the store timer writes them to the database.
-						assetsToStore.AddRange(assetCollection.Items);
+						lock (locker) assetsToStore.AddRange(assetCollection.Items);
 					}
 				}
 				catch (Exception ex)
 				{
 					Logger.Info("Error sending assets. Storing into DB for a future sending attempt. Reason:");
 					Logger.Error(ex.StackTrace ?? "");
-					assetsToStore.AddRange(assetCollection.Items);
+					lock (locker) assetsToStore.AddRange(assetCollection.Items);
 				}
 			}
 		}

@@ -87,14 +87,16 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                 }
 
                 // The timers start only after the broker setup succeeded. If Connect or Subscribe
-                // throws, the catch skips this line and stored responses are never resent.
+                // throws, this line is skipped and the catch fails the start.
                 InitializeTimers();
 
             }
             catch (Exception ex)
             {
-                // Startup failures are only logged, and the task still completes normally.
+                // Startup failures are logged and thrown again, so the host does not run on
+                // without this task's subscription and timers.
                 Logger.Error(ex.Message ?? "");
+                throw;
             }
 
             return Task.CompletedTask;
@@ -613,14 +615,14 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                     {
                         Logger.Info($"Error sending Command Responses on MessageBroker. Storing for a future sending attempt.");
                         // The list grows with each failed send until the next store tick saves it.
-                        commandResponseToStore.AddRange(commandResponseCollection.Items);
+                        lock (locker) commandResponseToStore.AddRange(commandResponseCollection.Items);
                     }
                 }
                 catch (Exception ex)
                 {
                     Logger.Info($"Error sending Command Response on MessageBroker. Storing for a future sending attempt. Reason:");
                     Logger.Error(ex.StackTrace ?? "");
-                    commandResponseToStore.AddRange(commandResponseCollection.Items);
+                    lock (locker) commandResponseToStore.AddRange(commandResponseCollection.Items);
                 }
             }
         }

@@ -85,7 +85,9 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
             }
             catch (Exception e)
             {
+                // Logged and thrown again, so a failed start is not taken for a running task.
                 Logger.Error(e.Message ?? "");
+                throw;
             }
 
             return Task.CompletedTask;
@@ -253,7 +255,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                             @"Error sending Diagnostic Statuses on Message Broker. Storing into DB for a future sending attempts.");
                         // Queued in memory only; StoreDiagnosticStatus moves them to the database
                         // on its own timer, so they are lost if the process stops first.
-                        diagnosticStatusesToStore.AddRange(diagnosticStatusCollection.Items);
+                        lock (locker) diagnosticStatusesToStore.AddRange(diagnosticStatusCollection.Items);
                     }
                 }
                 catch (Exception e)
@@ -264,7 +266,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 
                     // Same fallback as a false return, so a thrown send also leads to a later
                     // resend from the database.
-                    diagnosticStatusesToStore.AddRange(diagnosticStatusCollection.Items);
+                    lock (locker) diagnosticStatusesToStore.AddRange(diagnosticStatusCollection.Items);
                 }
             }
         }

@@ -288,7 +288,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                     if (!messageBroker.Send(config.OutcomingQueue, measurementCollection))
                     {
                         Logger.Info("Error sending Measurements on Message Broker. Storing into DB for a future sending attempts.");
-                        measurementToStore.AddRange(measurementCollection.Items);
+                        lock (locker) measurementToStore.AddRange(measurementCollection.Items);
                     }
 
                 }
@@ -296,7 +296,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                 {
                     Logger.Info("Error sending Measurements on Message Broker. Storing into DB for a future sending attempts. Reason:");
                     Logger.Error(x.StackTrace ?? string.Empty);
-                    measurementToStore.AddRange(measurementCollection.Items);
+                    lock (locker) measurementToStore.AddRange(measurementCollection.Items);
                 }
             }
         }

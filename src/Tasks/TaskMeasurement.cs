@@ -107,9 +107,10 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
             }
             catch (Exception ex)
             {
-                // A failure here is only logged. Timers created before the failure may already be
-                // running, and the main timer is not started.
+                // A failure here is logged and thrown again, so the start fails. Timers created
+                // before the failure may already be running, and the main timer is not started.
                 Logger.Error(ex.Message ?? "");
+                throw;
             }
 
             return Task.CompletedTask;
