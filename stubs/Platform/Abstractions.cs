@@ -99,7 +99,7 @@ namespace Braroro.Elvovia.TC.Libs.Abstractions.Util
         void Stop();
     }
 
-    /// <summary>Makes the timers of one service; disposing it disposes them.</summary>
+    /// <summary>Makes the timers of one service; disposing it disposes them, once their running callbacks end.</summary>
     public class TimerFactory : IDisposable
     {
         private readonly System.Collections.Generic.List<ITimer> timers = new System.Collections.Generic.List<ITimer>();
@@ -124,6 +124,16 @@ namespace Braroro.Elvovia.TC.Libs.Abstractions.Util
             }
         }
 
+        /// <summary>Disposes a timer and waits for a callback it is running, so none outlives its service.</summary>
+        internal static void DisposeAndWait(Timer timer)
+        {
+            using var done = new ManualResetEvent(false);
+            if (timer != null && timer.Dispose(done))
+            {
+                done.WaitOne();
+            }
+        }
+
         private sealed class IntervalTimer : ITimer
         {
             private readonly Timer timer;
@@ -139,7 +149,7 @@ namespace Braroro.Elvovia.TC.Libs.Abstractions.Util
 
             public void Stop() => timer.Change(Timeout.Infinite, Timeout.Infinite);
 
-            public void Dispose() => timer.Dispose();
+            public void Dispose() => DisposeAndWait(timer);
         }
     }
 }
@@ -182,7 +192,7 @@ namespace Braroro.Elvovia.TC.Libs.Abstractions.ServiceHosting
         {
             if (disposing)
             {
-                mainTimer?.Dispose();
+                TimerFactory.DisposeAndWait(mainTimer);
                 TimerFactory.Dispose();
             }
         }
