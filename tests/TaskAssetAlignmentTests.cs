@@ -45,28 +45,8 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
                 Assert.Equal("ESS-01", context.AssetsDb.Single().Code);
             }
 
-            Directory.CreateDirectory(Path.Combine(folder, "queues"));
-            ProgramTests.Tick(task, "TryToSend");
-
-            var message = ProgramTests.WaitForMessage(Path.Combine(folder, "queues", "assets"), 1);
-            Assert.Equal("Main road km 12", (string)message["Message"]["Items"].Single()["Description"]);
-            using (var context = new Ntcip1204AdapterDbContext())
-            {
-                Assert.Empty(context.AssetsDb);
-            }
-        }
-
-        [Fact]
-        public void AStoredAssetTakesTheStationsNewDescription()
-        {
+            // The station's description changes before the stored asset is sent: the row takes it.
             const string SiteDescription = "1.3.6.1.4.1.1206.4.2.5.2.1.2.0";
-            var folder = ProgramTests.Workspace(description: "Main road km 11");
-            Directory.Delete(Path.Combine(folder, "queues"));
-            using var host = ProgramTests.BuildHost();
-            var task = ProgramTests.HostedTask<TaskAssetAlignment>(host);
-
-            ProgramTests.Tick(task, "OnTimerElapsed");
-            ProgramTests.Tick(task, "StoreAssets");
             try
             {
                 Station.SetHex(SiteDescription, "4D61696E20726F6164206B6D203133"); // "Main road km 13"
@@ -77,10 +57,20 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tests
                 Station.SetHex(SiteDescription, "4D61696E20726F6164206B6D203132"); // "Main road km 12"
             }
             ProgramTests.Tick(task, "StoreAssets");
+            using (var context = new Ntcip1204AdapterDbContext())
+            {
+                Assert.Equal(("ESS-01", "Main road km 13"), context.AssetsDb.AsEnumerable().Select(a => (a.Code, a.Description)).Single());
+            }
 
-            using var context = new Ntcip1204AdapterDbContext();
-            var stored = Assert.Single(context.AssetsDb);
-            Assert.Equal(("ESS-01", "Main road km 13"), (stored.Code, stored.Description));
+            Directory.CreateDirectory(Path.Combine(folder, "queues"));
+            ProgramTests.Tick(task, "TryToSend");
+
+            var message = ProgramTests.WaitForMessage(Path.Combine(folder, "queues", "assets"), 1);
+            Assert.Equal("Main road km 13", (string)message["Message"]["Items"].Single()["Description"]);
+            using (var context = new Ntcip1204AdapterDbContext())
+            {
+                Assert.Empty(context.AssetsDb);
+            }
         }
     }
 }
