@@ -50,7 +50,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
         ) : base(statusMap, taskBaseConnectionParameters, dependencyResolver)
         {
             this.messageBroker = messageBroker ?? throw new ArgumentNullException(nameof(messageBroker));
-            this.config = config ?? throw new ArgumentNullException(nameof(messageBroker));
+            this.config = config ?? throw new ArgumentNullException(nameof(config));
             this.commandResponseDbRepository = commandResponseDbRepository ?? throw new ArgumentNullException(nameof(commandResponseDbRepository));
             // The intervals are copied once, so config changes after construction do not affect
             // the timers.
@@ -218,12 +218,12 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
             {
                 // Duplicate commands for the same asset are kept, and each one triggers its own
                 // SNMP read and response.
-                var negozianti = commandCollection.Items.Where(a => a.AssociatedAsset == connectionValue.Key).ToList();
+                var assetCommands = commandCollection.Items.Where(a => a.AssociatedAsset == connectionValue.Key).ToList();
                 // The SNMP getters below take their target from this field and not from an
                 // argument. It must be set before any getter runs for this asset, and it is
                 // overwritten for each asset in turn.
                 connectionParameter = new KeyValuePair<string, ISnmpClientConfiguration>(connectionValue.Key, connectionValue.Value);
-                foreach (var comando in negozianti)
+                foreach (var comando in assetCommands)
                 {
                     string AssetId = comando.AssociatedAsset;
                     Parameter parameter;
