@@ -141,10 +141,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Data
 
                     foreach (var property in currentValues.Properties)
                     {
-                        var value = currentValues[property];
-                        var databaseValue = databaseValues[property];
-
-                        currentValues[property] = databaseValue;
+                        currentValues[property] = databaseValues[property];
                     }
                     // Resetting the original values to the stored ones lets the next SaveChanges
                     // pass the concurrency check.

@@ -49,15 +49,13 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Logic
         {
             if (asset == null)
             {
-                string errorMessage = "GetAssetConnection - Asset is null.";
-                Logger.Error(errorMessage);
+                Logger.Error("GetAssetConnection - Asset is null.");
                 throw new ArgumentNullException(nameof(asset), "Asset cannot be null.");
             }
 
             if (config == null)
             {
-                string errorMessage = "GetAssetConnection - Connection configuration is null.";
-                Logger.Error(errorMessage);
+                Logger.Error("GetAssetConnection - Connection configuration is null.");
                 throw new ArgumentNullException(nameof(config), "Connection configuration cannot be null.");
             }
 
@@ -66,8 +64,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Logic
             // blank host.
             if (string.IsNullOrWhiteSpace(host))
             {
-                string warningMessage = "GetAssetConnection - Host parameter is null or empty.";
-                Logger.Warn(warningMessage);
+                Logger.Warn("GetAssetConnection - Host parameter is null or empty.");
             }
 
             // The port is read from the parameter named "SNMP".
@@ -81,8 +78,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Logic
             }
             else
             {
-                string warningMessage = "GetAssetConnection - Port parameter is null or invalid. Defaulting to 0.";
-                Logger.Warn(warningMessage);
+                Logger.Warn("GetAssetConnection - Port parameter is null or invalid. Defaulting to 0.");
             }
 
             var connection = new SnmpClientLextmConfiguration

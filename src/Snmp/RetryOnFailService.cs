@@ -292,7 +292,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Snmp
         internal static object ConvertToPrimitiveType(object value) =>
         value switch
         {
-            Integer32 intValue => (object)intValue.ToInt32(),
+            Integer32 intValue => intValue.ToInt32(),
             Counter32 uintValue => uintValue.ToUInt32(),
             OctetString stringValue => stringValue.GetRaw(),
             _ => throw new ValidationException($"Unsupported SNMP value type {value.GetType()}")

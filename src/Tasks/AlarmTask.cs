@@ -290,13 +290,11 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                         {
                             // A solved request is matched to a parameter by asset and OID name.
                             // Description is not part of this match.
-                            var temp = alreadySolvedFailedSnmpRequest.FirstOrDefault(a => a.AssociatedAsset == solvedParameter.Alarm.AssociatedAsset && a.OidName == solvedParameter.Key);
-                            if (temp != null)
+                            var solvedRequest = alreadySolvedFailedSnmpRequest.FirstOrDefault(a => a.AssociatedAsset == solvedParameter.Alarm.AssociatedAsset && a.OidName == solvedParameter.Key);
+                            if (solvedRequest != null)
                             {
-                                // Sets the values through the instance found in the collection.
-                                // Equals decides which one it is.
-                                storedAlarm.AlarmParameters.First(a => a.Equals(solvedParameter)).RequestError = RequestError.Solved;
-                                storedAlarm.AlarmParameters.First(a => a.Equals(solvedParameter)).EndTime = temp.EndTime;
+                                solvedParameter.RequestError = RequestError.Solved;
+                                solvedParameter.EndTime = solvedRequest.EndTime;
                             }
                         }
 

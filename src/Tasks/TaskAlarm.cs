@@ -437,8 +437,8 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
                             var newSolvedRequest = newSolvedFailedRequest.FirstOrDefault(a => a.AssociatedAsset == solvedParameter.Alarm.AssociatedAsset && a.OidName == solvedParameter.Key);
                             if (newSolvedRequest != null)
                             {
-                                storedAlarm.AlarmParameters.First(a => a.Equals(solvedParameter)).RequestError = RequestError.Solved;
-                                storedAlarm.AlarmParameters.First(a => a.Equals(solvedParameter)).EndTime = newSolvedRequest.EndTime;
+                                solvedParameter.RequestError = RequestError.Solved;
+                                solvedParameter.EndTime = newSolvedRequest.EndTime;
                             }
                         }
 

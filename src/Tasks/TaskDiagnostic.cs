@@ -230,7 +230,7 @@ namespace Braroro.Elvovia.TC.Omnia.Ntcip1204Adapter.Tasks
 
                 // A null value for the category OID means the station did not answer it: parameter
                 // "1" gets value 2 in that case and 1 when a value came back.
-                Parameter parameter = (bool) (response.GetValueOrDefault(essNtcipCategory) == null)
+                Parameter parameter = response.GetValueOrDefault(essNtcipCategory) == null
                     ? new Parameter(1.ToString(), 2)
                     : new Parameter(1.ToString(), 1);
 
